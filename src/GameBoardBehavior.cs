@@ -107,9 +107,9 @@ public void Constructing()
 
 public void Saving()
 {
-    // Saves a reference to the same table, not a copy, so later writes to tokenHT also show in
-    // savedHT.
-    savedHT = tokenHT;
+    // Saves a copy of the table; cells are replaced, never edited in place, so a shallow copy keeps
+    // the old cells.
+    savedHT = (Hashtable)tokenHT.Clone();
     boardState = "Idle";
 
 } // end of Save

@@ -18,8 +18,7 @@ public class GameState : MonoBehaviour {
 	//each player property value is 200000
 	private int player1Property = 0;
 	/// <summary>
-	/// Static like currentLevel; incremented in EndLevel and again in EndGame, so the totals carry
-	/// across levels.
+	/// Static like currentLevel; incremented in EndLevel, so the totals carry across levels.
 	/// </summary>
 	private static int player1Wins = 0;
 	private int player1Assets = 200000;
@@ -231,6 +230,7 @@ public class GameState : MonoBehaviour {
 	
 	private IEnumerator PromptingPlayer(){
 		_gameState = "Idle";
+		GameObject.FindGameObjectWithTag("TurnIndicator").GetComponent<TurnIndicatorBehavior>().SetState(playerTurn);
 		if(playerTurn == 1){
 			GameObject.FindGameObjectWithTag("Player1Token").GetComponentInChildren<AnimationState>().SetState("Waving");
 			string dispStr = "PLAYER "+playerTurn+"\n Move one space";
@@ -338,10 +338,12 @@ public class GameState : MonoBehaviour {
 			GameObject aHand = Instantiate(playerHand,new Vector3(-8.5f,16.0f,-24.5f),Quaternion.identity) as GameObject;	
 			aHand.transform.Rotate(new Vector3(-45,0,0));	
 			aHand.GetComponentInChildren<HandBehavior>().SetState("Dealing");
+			StartCoroutine(GameObject.FindGameObjectWithTag("SceneCamera1").GetComponent<hudGUI>().SetTimer(roundTime));
 			handDealt = true;
 		}else{
 			string handState = GameObject.FindGameObjectWithTag("PlayerHand").GetComponentInChildren<HandBehavior>().GetState();
 			if(handState == "DataSaved"){
+				StartCoroutine(GameObject.FindGameObjectWithTag("SceneCamera1").GetComponent<hudGUI>().TurnEnded());
 				currentChallenge = GameObject.FindGameObjectWithTag("SceneCamera1").GetComponentInChildren<hudGUI>().GetChallenge();
 				currentPlayer1Cards = GameObject.FindGameObjectWithTag("PlayerHand").GetComponentInChildren<HandBehavior>().GetCards();
 				GameObject.FindGameObjectWithTag("PlayerHand").GetComponentInChildren<HandBehavior>().SetState("Discarding");
@@ -449,9 +451,8 @@ public class GameState : MonoBehaviour {
 		player1CardData.Add(currentPlayer1Cards[numCardParams]);
 		player1CardData.Add(currentPlayer1Cards[2*numCardParams]);
 		player2CardData.Add(currentPlayer2Cards[0]);
-		// For player 2 these indices are 0, 9 and 19, which differ from player 1's 0, 10 and 20.
-		player2CardData.Add(currentPlayer2Cards[numCardParams-1]);
-		player2CardData.Add(currentPlayer2Cards[2*numCardParams-1]);
+		player2CardData.Add(currentPlayer2Cards[numCardParams]);
+		player2CardData.Add(currentPlayer2Cards[2*numCardParams]);
 		_gameState = "FindingWinner";
 	}
 	
@@ -824,8 +825,8 @@ public class GameState : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Repeats the final level's comparison and adds one more win, so whoever won the last level
-	/// gets two wins counted for it.
+	/// The overall winner is the player who won more levels; the wins were already counted in
+	/// EndLevel.
 	/// </summary>
 	private IEnumerator EndGame(){
 		_gameState = "Idle";
@@ -833,13 +834,9 @@ public class GameState : MonoBehaviour {
 		GameObject.FindGameObjectWithTag("SceneCamera1").GetComponent<hudGUI>().SendMessage("DisplayString", dispStr);
 		yield return new WaitForSeconds(3);
 		GameObject.FindGameObjectWithTag("SceneCamera1").GetComponent<hudGUI>().KillDisplay();
-		int player1Value = player1Property*200000+player1Assets;
-		int player2Value = player2Property*200000+player2Assets;
-		if(player1Value>player2Value){
-			player1Wins += 1;
+		if(player1Wins>player2Wins){
 			dispStr = "PLAYER 1 WINS!\nPlayer 1: "+player1Wins+"\nPlayer 2: "+player2Wins;
-		}else if(player2Value>player1Value){
-			player2Wins += 1;
+		}else if(player2Wins>player1Wins){
 			dispStr = "PLAYER 2 WINS!\nPlayer 1: "+player1Wins+"\nPlayer 2: "+player2Wins;
 		}else{
 			dispStr = "TIE GAME!\nPlayer 1: "+player1Wins+"\nPlayer 2: "+player2Wins;
