@@ -76,7 +76,7 @@ void Report() {
 	onScreen = new HashSet<string>(texts);
 }
 
-// The board as the top-down camera shows it, row 7 at the top.
+// The board as the top-down camera shows it, row 7 at the top, and the turn indicator.
 void Look() {
 	char[,] board = new char[8, 8];
 	string places = "";
@@ -96,4 +96,7 @@ void Look() {
 		Console.WriteLine(text);
 	}
 	Console.Write(places);
+	// The indicator stands upright for player 1 and turns over for player 2.
+	GameObject indicator = GameObject.FindGameObjectWithTag("TurnIndicator");
+	if (indicator != null) Console.WriteLine("turn indicator: player " + ((indicator.transform.rotation * new Vector3(0, 1, 0)).y >= 0 ? 1 : 2));
 }
