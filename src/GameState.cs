@@ -338,11 +338,12 @@ public class GameState : MonoBehaviour {
 			GameObject aHand = Instantiate(playerHand,new Vector3(-8.5f,16.0f,-24.5f),Quaternion.identity) as GameObject;	
 			aHand.transform.Rotate(new Vector3(-45,0,0));	
 			aHand.GetComponentInChildren<HandBehavior>().SetState("Dealing");
-			StartCoroutine(GameObject.FindGameObjectWithTag("SceneCamera1").GetComponent<hudGUI>().SetTimer(roundTime));
+			GameObject.FindGameObjectWithTag("SceneCamera1").GetComponent<hudGUI>().StartCoroutine("SetTimer", roundTime);
 			handDealt = true;
 		}else{
 			string handState = GameObject.FindGameObjectWithTag("PlayerHand").GetComponentInChildren<HandBehavior>().GetState();
 			if(handState == "DataSaved"){
+				GameObject.FindGameObjectWithTag("SceneCamera1").GetComponent<hudGUI>().StopCoroutine("SetTimer");
 				StartCoroutine(GameObject.FindGameObjectWithTag("SceneCamera1").GetComponent<hudGUI>().TurnEnded());
 				currentChallenge = GameObject.FindGameObjectWithTag("SceneCamera1").GetComponentInChildren<hudGUI>().GetChallenge();
 				currentPlayer1Cards = GameObject.FindGameObjectWithTag("PlayerHand").GetComponentInChildren<HandBehavior>().GetCards();

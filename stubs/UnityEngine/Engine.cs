@@ -229,10 +229,15 @@ namespace UnityEngine {
 			public int frame;
 			public float until;
 			public bool endOfFrame;
+			public string name;
 		}
 
-		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator steps) {
-			Advance(new Routine { owner = owner, steps = steps });
+		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator steps, string name = null) {
+			Advance(new Routine { owner = owner, steps = steps, name = name });
+		}
+
+		internal static void StopCoroutine(MonoBehaviour owner, string name) {
+			routines.RemoveAll(routine => routine.owner == owner && routine.name == name);
 		}
 
 		/// <summary>
@@ -257,6 +262,7 @@ namespace UnityEngine {
 		static void Resume(bool endOfFrame) {
 			foreach (Routine routine in routines.ToArray()) {
 				if (routine.owner.destroyed) routines.Remove(routine);
+				else if (!routines.Contains(routine)) continue;
 				else if (routine.endOfFrame == endOfFrame && (endOfFrame || (frame >= routine.frame && Time.time >= routine.until)))
 					Advance(routine);
 			}

@@ -351,5 +351,9 @@ public class JobTests : World {
 		Pick(2);
 		Pick(3);
 		Until(() => Shown("Turn Ended!"));
+		Until(() => {
+			Assert.False(ShownStart("Time: "), "timer after Turn Ended");
+			return State == "FindingWinner";
+		});
 	}
 }
