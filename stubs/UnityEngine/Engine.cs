@@ -207,13 +207,18 @@ namespace UnityEngine {
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		static bool Call(MonoBehaviour behaviour, string methodName, object[] args) {
-			(System.Type, string, int) key = (behaviour.GetType(), methodName, args.Length);
+		static MethodInfo Method(System.Type type, string methodName, int count) {
+			(System.Type, string, int) key = (type, methodName, count);
 			if (!methods.TryGetValue(key, out MethodInfo method)) {
-				foreach (MethodInfo candidate in key.Item1.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					if (candidate.Name == methodName && candidate.GetParameters().Length == args.Length) method = candidate;
+				foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (candidate.Name == methodName && candidate.GetParameters().Length == count) method = candidate;
 				methods[key] = method;
 			}
+			return method;
+		}
+
+		static bool Call(MonoBehaviour behaviour, string methodName, object[] args) {
+			MethodInfo method = Method(behaviour.GetType(), methodName, args.Length);
 			if (method == null) return false;
 			try {
 				if (method.Invoke(behaviour, args) is IEnumerator routine) behaviour.StartCoroutine(routine);
@@ -234,6 +239,13 @@ namespace UnityEngine {
 
 		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator steps, string name = null) {
 			Advance(new Routine { owner = owner, steps = steps, name = name });
+		}
+
+		/// <summary>
+		/// The named method's routine, which StopCoroutine with that name ends.
+		/// </summary>
+		internal static void StartCoroutine(MonoBehaviour owner, string methodName, object value) {
+			StartCoroutine(owner, (IEnumerator)Method(owner.GetType(), methodName, 1).Invoke(owner, new[] { value }), methodName);
 		}
 
 		internal static void StopCoroutine(MonoBehaviour owner, string name) {
@@ -262,7 +274,6 @@ namespace UnityEngine {
 		static void Resume(bool endOfFrame) {
 			foreach (Routine routine in routines.ToArray()) {
 				if (routine.owner.destroyed) routines.Remove(routine);
-				else if (!routines.Contains(routine)) continue;
 				else if (routine.endOfFrame == endOfFrame && (endOfFrame || (frame >= routine.frame && Time.time >= routine.until)))
 					Advance(routine);
 			}

@@ -2,7 +2,6 @@
 // hierarchy as the game's scripts use them.
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 
@@ -73,13 +72,7 @@ namespace UnityEngine {
 		/// </summary>
 		public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
 
-		/// <summary>
-		/// Starts the named method of this behaviour as a coroutine that StopCoroutine(methodName) ends.
-		/// </summary>
-		public void StartCoroutine(string methodName, object value) {
-			MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, new object[] { value }), methodName);
-		}
+		public void StartCoroutine(string methodName, object value) { Engine.StartCoroutine(this, methodName, value); }
 
 		public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
 	}
