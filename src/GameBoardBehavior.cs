@@ -252,9 +252,11 @@ GameObject [] cellData = (GameObject[])tokenHT[newKey];
 tempHotelData[0] = cellData[0];
 tempHotelData[1] = cellData[1];
 
-// Within half a diagonal (about 3.89) the token is treated as not having moved.
+// Within half a diagonal (about 3.89) the token is treated as not having moved, and its start cell
+// is restored from savedHT.
 if (distance <= squareHyp / 2)
 {
+	tokenHT[key] = savedHT[key];
 	if (tempHotelData[1] == null)
 	{canBuy = true;}
 	else {canBuy = false;}

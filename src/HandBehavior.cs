@@ -42,8 +42,7 @@ public class HandBehavior : MonoBehaviour {
 			break;
 			
 		case "Dealing":
-			// Update runs every frame while in this state, so a new coroutine starts each frame
-			// until the state changes to Selecting.
+			// Dealing leaves this state before its first yield, so only one coroutine deals.
 			StartCoroutine(Dealing());
 			break;
 
@@ -66,7 +65,8 @@ public class HandBehavior : MonoBehaviour {
 	}
 	
 	IEnumerator Dealing () {
-		// The flag keeps later frames from instantiating a second set of five cards.
+		handState = "Idle";
+		// The flag keeps a second deal from instantiating a second set of five cards.
 		if (!cardsMade) {
 			card1  = (GameObject)Instantiate (FoodCard1, origPosition, origRotation);
 			card2  = (GameObject)Instantiate (FoodCard2, origPosition, origRotation);

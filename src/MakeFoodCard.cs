@@ -75,8 +75,7 @@ public class MakeFoodCard : MonoBehaviour {
 		string[] lineInfo = new string[numColumns];
 		bool correctFoodType = false;
 		
-		// A name that never overflows does not set the flag, so short names cause another row to
-		// be drawn.
+		// Rows are drawn until one is not skipped.
 		while (!correctFoodType)
 		{
 			// The int overload of Random.Range excludes the upper bound, so the index is always
@@ -125,6 +124,7 @@ public class MakeFoodCard : MonoBehaviour {
 					}
 					
 				}
+				correctFoodType = true;
 			}	
 		}
 

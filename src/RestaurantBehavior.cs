@@ -39,8 +39,7 @@ public class RestaurantBehavior : MonoBehaviour {
 			Idle (); //State method - 
 			break;
 		case "FindingLocation":
-			// A new coroutine starts every frame until FindingLocation's one-second wait ends and
-			// the state changes, so several may run at once.
+			// FindingLocation leaves this state before its first yield, so only one coroutine runs.
 			StartCoroutine(FindingLocation());
 			break;
 		case "Moving":
@@ -65,6 +64,7 @@ public class RestaurantBehavior : MonoBehaviour {
 	
 	//This state finds the designating token and plans the position accordingly
 	IEnumerator FindingLocation () {
+		_restaurantState = "Idle";
 			
 		//Find token position
 		if (this.gameObject.tag == "Restaurant1") {
@@ -103,7 +103,7 @@ public class RestaurantBehavior : MonoBehaviour {
 		
 		newRot = origRot;
 		
-		// Until this wait ends, the state stays "FindingLocation".
+		// Until this wait ends, the state stays "Idle".
 		yield return new WaitForSeconds(1.0f);
 		
 		_restaurantState = "Moving";

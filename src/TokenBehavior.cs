@@ -7,8 +7,8 @@ public class TokenBehavior : MonoBehaviour {
 	public GameObject GameBoard;
 	private Rect BoardRect;
 	
-	private float	boardWidth = 440;
-	private float	boardHeight = 440;
+	private float	boardWidth = 563.2f;	//the board's 44 world units at pixPerDeg
+	private float	boardHeight = 563.2f;
 	[System.NonSerialized]	//does not show in editor
 	public	bool moveable;
 	
@@ -34,7 +34,8 @@ public class TokenBehavior : MonoBehaviour {
 	
 		pixPerDeg = 12.8f;
 		
-		// Board rectangle is centred in screen pixels with a fixed 440 by 440 size.
+		// Board rectangle is centred in screen pixels with a fixed 563.2 by 563.2 size; clicks outside
+		// it are ignored.
 		BoardRect = new Rect(Screen.width/2 - boardWidth/2, Screen.height/2 - boardHeight/2, boardWidth, boardHeight);
 		
 		// 44 / 8 = 5.5 world units per square.
@@ -65,7 +66,7 @@ public class TokenBehavior : MonoBehaviour {
 	void Idle () {
 		
 		if (moveable) {
-			if (Input.GetMouseButtonDown(0)) {
+			if (Input.GetMouseButtonDown(0) && BoardRect.Contains(Input.mousePosition)) {
 	
 				// Saving runs before ClearOccupancy so the board records the old position before
 				// the token's square is emptied.

@@ -118,6 +118,7 @@ namespace UnityEngine {
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
 		public bool Contains(Vector2 point) { return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height; }
+		public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
 	}
 
 	public static class Mathf {

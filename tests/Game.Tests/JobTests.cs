@@ -72,6 +72,11 @@ public class JobTests : World {
 		Engine.Run(3);
 		Assert.Equal(home, Square(token));
 		Assert.Equal("MovingPlayer1", State);
+		// A press above the board's top row is ignored.
+		PressSquare((home.column, 8));
+		Engine.Run(3);
+		Assert.Equal(home, Square(token));
+		Assert.Equal("MovingPlayer1", State);
 		(int, int) next = FreeNeighbour(token);
 		PressSquare(next);
 		Until(() => State != "MovingPlayer1");
@@ -108,7 +113,18 @@ public class JobTests : World {
 	[Fact]
 	public void J07_Player1sHandShowsFoodRowsAndPlaysThreeCards() {
 		Begin();
-		ToHand();
+		PressSquare(FreeNeighbour(Tagged("Player1Token")));
+		Until(() => ShownStart("CURRENT CHALLENGE"));
+		Engine.Click(Tagged("QCard"));
+		Until(() => Tagged("PlayerHand") != null && Tagged("PlayerHand").GetComponent<HandBehavior>().GetState() == "Selecting");
+		// Dealt once: the last card glides from the deck toward its place, and is not held at the deck.
+		GameObject last = Tagged("FoodCard5");
+		float from = 0;
+		for (int frame = 0; frame < 10; frame++, Engine.Step()) {
+			float now = Vector3.Distance(last.transform.position, new Vector3(0, 1, -40));
+			Assert.True(now > from, "dealt again");
+			from = now;
+		}
 		string[] foods = Data("FoodData.txt");
 		float[] daily = Data("Nutrients.txt").Select(line => line.Contains('^') ? float.Parse(line.Split('^')[1]) : 0).ToArray();
 		string[] ids = new string[6];

@@ -41,6 +41,8 @@ public class RuleTests : World {
 		(int, int) beside = Square(player1);
 		Assert.Equal(0, Move(player1, Square(player2)));
 		Assert.Equal(beside, Square(player1));
+		// Staying keeps the token's square, which the other token may not then take.
+		Assert.Equal(0, Move(player1, beside));
 		Assert.Equal(0, Move(player2, beside));
 	}
 
