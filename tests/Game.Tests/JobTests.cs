@@ -6,12 +6,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test for each job of the game (JOBS.md), through the level scene as the example host builds it.
+/// One test for each job of the game, through the level scene as the example host builds it.
 /// </summary>
 public class JobTests : World {
 
 	[Fact]
-	public void J01_StartMenuPlayLoadsLevel1() {
+	public void StartMenuPlayLoadsLevel1() {
 		Load("StartMenu");
 		Engine.Step();
 		Assert.True(Engine.Press("Play!"));
@@ -28,7 +28,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J02_BoardSetUpPlacesEveryPieceOnItsOwnSquare() {
+	public void BoardSetUpPlacesEveryPieceOnItsOwnSquare() {
 		Load("Level1");
 		Until(() => State != "BuildingBoard");
 		Assert.Equal("StartingGame", State);
@@ -36,7 +36,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J03_InstructionsBlurTheSceneAndCanBeRepeated() {
+	public void InstructionsBlurTheSceneAndCanBeRepeated() {
 		Load("Level1");
 		Blur blur = Tagged("SceneCamera1").GetComponent<Blur>();
 		string[] instructions = { "Start your own\n chain of\n restaurants!", "Open restaurants\n by winning\n cooking contests!",
@@ -56,7 +56,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J04_HudShowsEachPlayersFigures() {
+	public void HudShowsEachPlayersFigures() {
 		Statics(1, 2, 1);
 		Begin();
 		Assert.True(Shown("PLAYER 1\nRound: 1/3\nWins: 2\nProperty: 0\nAssets: $200k"));
@@ -64,7 +64,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J05_Player1MovesOneSquareOrIsSentBack() {
+	public void Player1MovesOneSquareOrIsSentBack() {
 		Begin();
 		GameObject token = Tagged("Player1Token");
 		(int column, int row) home = Square(token);
@@ -85,7 +85,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J06_ChallengeCardAsksForOneNutrientMoreAndOneLess() {
+	public void ChallengeCardAsksForOneNutrientMoreAndOneLess() {
 		Begin();
 		PressSquare(FreeNeighbour(Tagged("Player1Token")));
 		Until(() => ShownStart("CURRENT CHALLENGE"));
@@ -111,7 +111,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J07_Player1sHandShowsFoodRowsAndPlaysThreeCards() {
+	public void Player1sHandShowsFoodRowsAndPlaysThreeCards() {
 		Begin();
 		PressSquare(FreeNeighbour(Tagged("Player1Token")));
 		Until(() => ShownStart("CURRENT CHALLENGE"));
@@ -160,7 +160,7 @@ public class JobTests : World {
 
 	// Puts player 2 in a corner whose inner diagonal square is neither token's, so most draws fall off the board.
 	[Fact]
-	public void J08_Player2StepsOneDiagonalSquareRetryingOffTheBoard() {
+	public void Player2StepsOneDiagonalSquareRetryingOffTheBoard() {
 		Begin();
 		GameObject token = Tagged("Player2Token");
 		(int, int) before = Square(token), player1 = FreeNeighbour(Tagged("Player1Token"));
@@ -176,7 +176,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J09_Player2PlaysThreeCardsOfItsHand() {
+	public void Player2PlaysThreeCardsOfItsHand() {
 		Begin();
 		ToHand();
 		PlayHand();
@@ -195,7 +195,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J10_JudgingComparesTheDishesScores() {
+	public void JudgingComparesTheDishesScores() {
 		Begin();
 		ToHand();
 		PlayHand();
@@ -211,7 +211,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J11_LoserPaysTheWinner() {
+	public void LoserPaysTheWinner() {
 		Begin();
 		ToHand();
 		PlayHand();
@@ -225,7 +225,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J12_BuyingPutsARestaurantOnTheBuyersSquare() {
+	public void BuyingPutsARestaurantOnTheBuyersSquare() {
 		Begin();
 		ToExchange();
 		GameObject token = Tagged("Player1Token");
@@ -242,7 +242,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J13_SellingTakesTheRestaurantOffBoardAndScene() {
+	public void SellingTakesTheRestaurantOffBoardAndScene() {
 		Begin(3, 3);
 		ToExchange();
 		Engine.Press("Buy");
@@ -260,7 +260,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J14_DoingNothingPassesToPlayer2ThenTheNextRound() {
+	public void DoingNothingPassesToPlayer2ThenTheNextRound() {
 		Begin();
 		ToExchange();
 		Assert.True(Engine.Press("Do Nothing"));
@@ -272,7 +272,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J15_LevelEndsWithTheRicherPlayerWinningAndTheNextLevel() {
+	public void LevelEndsWithTheRicherPlayerWinningAndTheNextLevel() {
 		Begin(1);
 		ToExchange();
 		Engine.Press("Do Nothing");
@@ -290,7 +290,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J16_GameOverNamesWhoWonMoreLevels() {
+	public void GameOverNamesWhoWonMoreLevels() {
 		Statics(5, 0, 3);
 		Load("Level5", 1);
 		Until(() => State == "DeterminingRound");
@@ -303,7 +303,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J17_BanksAndHotelsStepAsideForAToken() {
+	public void BanksAndHotelsStepAsideForAToken() {
 		Load("Level1");
 		Until(() => State != "BuildingBoard");
 		GameObject token = Tagged("Player1Token");
@@ -325,7 +325,7 @@ public class JobTests : World {
 	static Animation Model(string tag) { return Tagged(tag).GetComponentInChildren<Animation>(); }
 
 	[Fact]
-	public void J18_TokensStandWaveAndWalk() {
+	public void TokensStandWaveAndWalk() {
 		Begin();
 		Assert.True(Model("Player1Token").IsPlaying("Waving"));
 		Assert.True(Model("Player2Token").IsPlaying("Standing"));
@@ -337,7 +337,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J19_TurnIndicatorTurnsToThePlayerWhoseMoveItIs() {
+	public void TurnIndicatorTurnsToThePlayerWhoseMoveItIs() {
 		Begin();
 		TurnIndicatorBehavior indicator = Tagged("TurnIndicator").GetComponent<TurnIndicatorBehavior>();
 		Assert.Equal("Player1", Get<string>(indicator, "iconState"));
@@ -357,7 +357,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J20_RoundTimerRunsWhilePlayer1Picks() {
+	public void RoundTimerRunsWhilePlayer1Picks() {
 		Begin();
 		ToHand();
 		int second = int.Parse(Engine.Texts.Single(text => text.StartsWith("Time: ")).Split(' ', '/')[1]);
