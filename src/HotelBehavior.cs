@@ -4,7 +4,7 @@ public class HotelBehavior : MonoBehaviour {
 	private float xGridSize = 44f;
 	private int numRows = 8, speed = 10;
 	private float pixPerDeg = 10f;
-	private string _bankState = "Idle";
+	private string _hotelState = "Idle";
 	private float xSize;
 	private bool resized = false;
 	private string tokenName;
@@ -15,13 +15,13 @@ public class HotelBehavior : MonoBehaviour {
 	
 	void Start () {
 		// With 44 and 8 this comes to 5.5.
-		xSize = (float)xGridSize/(float)numRows;
+		xSize = xGridSize/numRows;
 		origPos = gameObject.transform.position;
 		origRot = Quaternion.identity;
 		origScale = new Vector3 (1,1,1);
 		
 		newPos = origPos;
-		// 44 / (3 * 10) is about 1.47 units, so the token slides that far in +x and in -z while
+		// 44 / (3 * 10) is about 1.47 units, so the hotel slides that far in +x and in -z while
 		// shrinking.
 		newPos.x += xGridSize / (3 * pixPerDeg);
 		newPos.z -= xGridSize / (3 * pixPerDeg);
@@ -32,7 +32,7 @@ public class HotelBehavior : MonoBehaviour {
 	
 	void Update () {
 		
-		switch (_bankState) {
+		switch (_hotelState) {
 		case "Idle":
 			Idle();
 			break;
@@ -56,7 +56,7 @@ public class HotelBehavior : MonoBehaviour {
 	/// Shrink and Grow ease toward their target each frame and never finish on an exact value.
 	/// </summary>
 	void OnTriggerEnter (Collider other) {
-		_bankState = "Shrink";
+		_hotelState = "Shrink";
 	}
 	
 	void Shrink () {
@@ -68,7 +68,7 @@ public class HotelBehavior : MonoBehaviour {
 	}
 	
 	void OnTriggerExit (Collider other) {
-		_bankState = "Grow";
+		_hotelState = "Grow";
 	}
 	
 	void Grow () {
