@@ -42,9 +42,7 @@ private GameObject [] tokenData = new GameObject[2];
 // Use this for initialization
 void Start () 
 {
-int x;
-x = GameObject.FindGameObjectWithTag("StateMachine").GetComponentInChildren<GameState>().GetProperties();
-_numProperties = x * GameObject.FindGameObjectWithTag("StateMachine").GetComponentInChildren<GameState>().GetLevel();
+_numProperties = GameObject.FindGameObjectWithTag("StateMachine").GetComponentInChildren<GameState>().GetProperties() * GameObject.FindGameObjectWithTag("StateMachine").GetComponentInChildren<GameState>().GetLevel();
 
 // 44 / 8 = 5.5 units per square; the board spans -22 to 22 on x and z.
 xSize = xGridSize / numRows;
@@ -123,7 +121,7 @@ float [] tempPos = new float[2];
 // error is raised.
 for (int i = 0; i < numRows*numCols; i++) 
 {
-	key = (int)Mathf.Floor(Random.Range(0, numRows*numCols));
+	key = Random.Range(0, numRows*numCols);
 	GameObject [] cellData = (GameObject[])tokenHT[key];
 	tempData[0] = cellData[0];
 	tempData[1] = cellData[1];
@@ -158,7 +156,7 @@ public Vector3 FindingBlankSpace(Vector3 currentPosition)
 	
 	for (int i = 0; i < numRows*numCols; i++) 
 	{
-		key = (int)Mathf.Floor(Random.Range(0, numRows*numCols));
+		key = Random.Range(0, numRows*numCols);
 		GameObject [] cellData = (GameObject[])tokenHT[key];
 		tempData[0] = cellData[0];
 		tempData[1] = cellData[1];
@@ -176,12 +174,12 @@ public Vector3 FindingBlankSpace(Vector3 currentPosition)
 public void ClearOccupancy(GameObject token)
 {
 GameObject [] tempData = new GameObject[2];
-int XpixLocation;
-int ZpixLocation;
+int row;
+int col;
 // Row comes from z and column from x, offset by half the board so -22 maps to index 0.
-XpixLocation = Mathf.FloorToInt((token.transform.position.z + (xSize * numRows / 2)) / xSize);
-ZpixLocation = Mathf.FloorToInt((token.transform.position.x + (xSize * numCols / 2)) / xSize);
-key = (XpixLocation * numCols) + ZpixLocation;
+row = Mathf.FloorToInt((token.transform.position.z + (xSize * numRows / 2)) / xSize);
+col = Mathf.FloorToInt((token.transform.position.x + (xSize * numCols / 2)) / xSize);
+key = (row * numCols) + col;
 GameObject [] cellData = (GameObject[])tokenHT[key];
 tempData[0] = cellData[0];
 tempData[1] = cellData[1];
@@ -228,14 +226,14 @@ public void UpdatingToken(GameObject token)
 legalMove = 2;
 GameObject [] tempData = new GameObject[2];
 GameObject tokenRestaurant = null;
-GameObject [] tempHotelData = new GameObject[2];
+GameObject [] newCellData = new GameObject[2];
 float squareHyp; 
 // Diagonal of one square, 5.5 / sin 45 ≈ 7.78, so a drop within about 8.78 of the start centre
 // counts as one step, diagonals included.
 squareHyp = ySize / Mathf.Sin(45.0f*Mathf.PI / 180.0f); 
 int tempRow;
 int tempCol;
-tempRow = (int)Mathf.Floor(key / numRows);
+tempRow = key / numRows;
 tempCol = key % numRows;
 float originalX = tempCol*xSize + xSize/2 - xSize*numCols/2;
 float originalY = 0.5f;
@@ -243,21 +241,21 @@ float originalZ = tempRow*ySize + ySize/2 - ySize*numRows/2;
 Vector3 originalToken = new Vector3(originalX, originalY, originalZ);
 Vector3 currentToken = token.transform.position;
 float distance = Vector3.Distance(originalToken,currentToken);
-int XpixLocation;
-int ZpixLocation;
-XpixLocation = Mathf.FloorToInt((token.transform.position.z + (xSize * numRows / 2)) / xSize);
-ZpixLocation = Mathf.FloorToInt((token.transform.position.x + (xSize * numCols / 2)) / xSize);
-int newKey = XpixLocation*numCols + ZpixLocation;
+int row;
+int col;
+row = Mathf.FloorToInt((token.transform.position.z + (xSize * numRows / 2)) / xSize);
+col = Mathf.FloorToInt((token.transform.position.x + (xSize * numCols / 2)) / xSize);
+int newKey = row*numCols + col;
 GameObject [] cellData = (GameObject[])tokenHT[newKey];
-tempHotelData[0] = cellData[0];
-tempHotelData[1] = cellData[1];
+newCellData[0] = cellData[0];
+newCellData[1] = cellData[1];
 
 // Within half a diagonal (about 3.89) the token is treated as not having moved, and its start cell
 // is restored from savedHT.
 if (distance <= squareHyp / 2)
 {
 	tokenHT[key] = savedHT[key];
-	if (tempHotelData[1] == null)
+	if (newCellData[1] == null)
 	{canBuy = true;}
 	else {canBuy = false;}
 	GameObject.FindGameObjectWithTag("StateMachine").GetComponent<GameState>().SendMessage("SetPurchasingFlags", canBuy);
@@ -266,15 +264,15 @@ if (distance <= squareHyp / 2)
 else if (distance <= squareHyp + 1.0f && distance > squareHyp / 2)
 {
 // The new cell is empty: the token is recorded there and buying is allowed.
-if(tempHotelData[0] == null && tempHotelData[1] == null)
+if(newCellData[0] == null && newCellData[1] == null)
 {
-	tempHotelData[0] = token;
-	tokenHT[newKey] = tempHotelData;
+	newCellData[0] = token;
+	tokenHT[newKey] = newCellData;
 	canBuy = true;
 	GameObject.FindGameObjectWithTag("StateMachine").GetComponent<GameState>().SendMessage("SetPurchasingFlags", canBuy);
 	legalMove = 1;
 }
-else if (tempHotelData[0] != null)
+else if (newCellData[0] != null)
 {
 
 // Blocked by another token: the token goes back to its start cell, which is restored from savedHT;
@@ -283,7 +281,7 @@ tempData = (GameObject[])savedHT[key];
 tokenRestaurant = tempData[1];
 if (tokenRestaurant)
 {
-	tempRow = (int)Mathf.Floor(key / numRows);
+	tempRow = key / numRows;
 	tempCol = key % numRows;
 	Vector3 restoreToken = transform.position;
 	restoreToken.x = tempCol*xSize + xSize/2 - xSize*numCols/2;
@@ -297,7 +295,7 @@ if (tokenRestaurant)
 }
 else if (!tokenRestaurant)
 {
-	tempRow = (int)Mathf.Floor(key / numRows);
+	tempRow = key / numRows;
 	tempCol = key % numRows;
 	Vector3 restoreToken = transform.position;
 	restoreToken.x = tempCol*xSize + xSize/2 - xSize*numCols/2;
@@ -314,8 +312,8 @@ else if (!tokenRestaurant)
 else
 {
 	// The cell holds only a property, so the move is legal but buying is not.
-	tempHotelData[0] = token;
-	tokenHT[newKey] = tempHotelData;
+	newCellData[0] = token;
+	tokenHT[newKey] = newCellData;
 	canBuy = false;
 	GameObject.FindGameObjectWithTag("StateMachine").GetComponent<GameState>().SendMessage("SetPurchasingFlags", canBuy);
 	legalMove = 1;
@@ -328,7 +326,7 @@ tempData = (GameObject[])savedHT[key];
 tokenRestaurant = tempData[1];
 if (tokenRestaurant)
 {
-	tempRow = (int)Mathf.Floor(key / numRows);
+	tempRow = key / numRows;
 	tempCol = key % numRows;
 	Vector3 restoreToken = transform.position;
 	restoreToken.x = tempCol*xSize + xSize/2 - xSize*numCols/2;
@@ -342,7 +340,7 @@ if (tokenRestaurant)
 }
 else if (!tokenRestaurant)
 {
-	tempRow = (int)Mathf.Floor(key / numRows);
+	tempRow = key / numRows;
 	tempCol = key % numRows;
 	Vector3 restoreToken = transform.position;
 	restoreToken.x = tempCol*xSize + xSize/2 - xSize*numCols/2;
@@ -370,11 +368,11 @@ if (tempPlayer == 1)
 else
 	tokenPlayer = GameObject.FindGameObjectWithTag("Player2Token");
 
-int XpixLocation;
-int ZpixLocation;
-XpixLocation = Mathf.FloorToInt((token.transform.position.z + (xSize * numRows / 2)) / xSize);
-ZpixLocation = Mathf.FloorToInt((token.transform.position.x + (xSize * numCols / 2)) / xSize);
-int tempKey = XpixLocation*numCols + ZpixLocation;
+int row;
+int col;
+row = Mathf.FloorToInt((token.transform.position.z + (xSize * numRows / 2)) / xSize);
+col = Mathf.FloorToInt((token.transform.position.x + (xSize * numCols / 2)) / xSize);
+int tempKey = row*numCols + col;
 GameObject [] tempData = new GameObject[2];
 GameObject [] cellData = (GameObject[])tokenHT[tempKey];
 tempData[0] = cellData[0];
@@ -389,11 +387,11 @@ boardState = "Idle";
 
 public void RemovingRestaurant(GameObject token)
 {
-int XpixLocation;
-int ZpixLocation;
-XpixLocation = Mathf.FloorToInt((token.transform.position.z + (xSize * numRows / 2)) / xSize);
-ZpixLocation = Mathf.FloorToInt((token.transform.position.x + (xSize * numCols / 2)) / xSize);
-int tempKey = XpixLocation*numCols + ZpixLocation;
+int row;
+int col;
+row = Mathf.FloorToInt((token.transform.position.z + (xSize * numRows / 2)) / xSize);
+col = Mathf.FloorToInt((token.transform.position.x + (xSize * numCols / 2)) / xSize);
+int tempKey = row*numCols + col;
 GameObject [] tempData = new GameObject[2];
 GameObject [] cellData = (GameObject[])tokenHT[tempKey];
 tempData[0] = cellData[0];
