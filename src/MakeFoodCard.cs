@@ -16,7 +16,6 @@ public class MakeFoodCard : MonoBehaviour {
 	string foodName, calories, totalFat, satFat, monoFat, polyFat, cholesterol, carbs, fiber, sugars, sodium, protein;
 
 	void Start () {
-		foods = new string[numRows];
 		importFoodData = GetComponent<ImportFoodData>();
 		foods = importFoodData.importFoodData();
 		importNutrients = GetComponent<ImportNutrients>();
@@ -80,7 +79,7 @@ public class MakeFoodCard : MonoBehaviour {
 		{
 			// The int overload of Random.Range excludes the upper bound, so the index is always
 			// valid.
-			randomIndex = (int)Mathf.Floor(Random.Range(0,foods.Length));
+			randomIndex = Random.Range(0,foods.Length);
 			lineInfo = foods[randomIndex].Split("\t"[0]);		
 			foodID = lineInfo[0];
 			
@@ -92,33 +91,33 @@ public class MakeFoodCard : MonoBehaviour {
 			{
 				foodName = lineInfo[1];
 				
-				string inputx = foodName.ToString();
+				string shortName = foodName;
 				
 				// The name is rebuilt word by word so that it fits under 17 characters.
-				string[] tempSplit = inputx.Split( new char[] { ',', ' ' } );
-				inputx = string.Empty;
+				string[] tempSplit = shortName.Split( new char[] { ',', ' ' } );
+				shortName = string.Empty;
 				
 				for( int i = 0; i < tempSplit.Length; ++i)
 				{
-					string t = inputx;
-					inputx += tempSplit[i] + ' ';
+					string previousName = shortName;
+					shortName += tempSplit[i] + ' ';
 
 					// While the text stays short, keep adding words. Once it overflows, fall back
 					// to the previous words; if the first word alone is too long, cut it to 16
 					// characters.
-					if (inputx.Length < 17)
+					if (shortName.Length < 17)
 					{
-						foodName = inputx;
+						foodName = shortName;
 					}
-					else if (t.Length > 0)
+					else if (previousName.Length > 0)
 					{
-						foodName = t;
+						foodName = previousName;
 						correctFoodType = true;
 						break;
 					}
 					else
 					{	
-						foodName = inputx.Substring (0,16);
+						foodName = shortName.Substring (0,16);
 						correctFoodType = true;
 						break;
 					}

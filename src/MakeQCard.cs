@@ -54,7 +54,7 @@ public class MakeQCard : MonoBehaviour {
 		{
 			// The upper bound is exclusive, and cases only go to 10, so the nutrient file must
 			// have at least 11 rows for every case to be reachable.
-			int i = (int)Mathf.Floor(UnityEngine.Random.Range(0,nutrients.Count));
+			int i = UnityEngine.Random.Range(0,nutrients.Count);
 			
 			switch(i)
 			{
@@ -127,9 +127,9 @@ public class MakeQCard : MonoBehaviour {
 		String description = "Create a dish\n with the highest\n" + nutrient1[0] + "\n and the least\n" + nutrient2[0];
 		
 		this.gameObject.GetComponentInChildren<TextMesh>().text = description;
-		string[] nams = new string[2]{nutrient1[0],nutrient2[0]};
+		string[] names = new string[2]{nutrient1[0],nutrient2[0]};
 		// Passes the two chosen nutrient names to the HUD on the object tagged SceneCamera1.
-		GameObject.FindWithTag("SceneCamera1").GetComponentInChildren<hudGUI>().UpdateChallenge(nams);
+		GameObject.FindWithTag("SceneCamera1").GetComponentInChildren<hudGUI>().UpdateChallenge(names);
 	
 		cardState = "Idle";
 	}
@@ -140,9 +140,7 @@ public class MakeQCard : MonoBehaviour {
 		nutrient1 = null;
 		nutrient2 = null;
 		
-		string s = string.Empty;
-		
-		this.gameObject.GetComponentInChildren<TextMesh>().text = s;
+		this.gameObject.GetComponentInChildren<TextMesh>().text = string.Empty;
 		cardState = "Idle";
 	}
 }
