@@ -8,10 +8,8 @@ public class ImportFoodData : MonoBehaviour {
 
 	public string[] importFoodData()
 	{
-		string[] newFoods = new string[numRows];
-		// Split replaces the preallocated array, so numRows has no effect on the result. A
-		// trailing newline yields an empty last entry.
-		newFoods = dataBase.text.Split("\n"[0]);
+		// The whole text is split, whatever numRows says; a trailing newline yields an empty last entry.
+		string[] newFoods = dataBase.text.Split("\n"[0]);
 
 		return (newFoods);
 	}

@@ -8,16 +8,14 @@ public class ImportNutrients : MonoBehaviour {
 	{
 		// Each line becomes one entry of '^'-separated fields; index 0 is shown as the nutrient
 		// name and index 1 is read as its daily value.
-		string[] nNutrients = dataBase.text.Split('\n');
+		string[] nutrientLines = dataBase.text.Split('\n');
 
-		string newString;
 		string[] lineInfo;
 		System.Collections.ArrayList importedNutrients = new System.Collections.ArrayList();
 
-		for (int i = 0; i < nNutrients.Length; i++)
+		for (int i = 0; i < nutrientLines.Length; i++)
 		{
-			newString = nNutrients[i];
-			lineInfo = newString.Split('^');
+			lineInfo = nutrientLines[i].Split('^');
 			importedNutrients.Add(lineInfo);
 		}
 
