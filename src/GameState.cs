@@ -445,15 +445,14 @@ public class GameState : MonoBehaviour {
 	/// </summary>
 	private void SavingData(){
 		Destroy(GameObject.FindGameObjectWithTag("QCard"));
-		int numCardParams = 10;
 		challengeData.Add(currentChallenge[0]);
 		challengeData.Add(currentChallenge[1]);
 		player1CardData.Add(currentPlayer1Cards[0]);
-		player1CardData.Add(currentPlayer1Cards[numCardParams]);
-		player1CardData.Add(currentPlayer1Cards[2*numCardParams]);
+		player1CardData.Add(currentPlayer1Cards[_numParams]);
+		player1CardData.Add(currentPlayer1Cards[2*_numParams]);
 		player2CardData.Add(currentPlayer2Cards[0]);
-		player2CardData.Add(currentPlayer2Cards[numCardParams]);
-		player2CardData.Add(currentPlayer2Cards[2*numCardParams]);
+		player2CardData.Add(currentPlayer2Cards[_numParams]);
+		player2CardData.Add(currentPlayer2Cards[2*_numParams]);
 		_gameState = "FindingWinner";
 	}
 	
