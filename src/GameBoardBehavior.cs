@@ -42,7 +42,9 @@ private GameObject [] tokenData = new GameObject[2];
 // Use this for initialization
 void Start () 
 {
-_numProperties = GameObject.FindGameObjectWithTag("StateMachine").GetComponentInChildren<GameState>().GetProperties() * GameObject.FindGameObjectWithTag("StateMachine").GetComponentInChildren<GameState>().GetLevel();
+int propertiesPerLevel;
+propertiesPerLevel = GameObject.FindGameObjectWithTag("StateMachine").GetComponentInChildren<GameState>().GetProperties();
+_numProperties = propertiesPerLevel * GameObject.FindGameObjectWithTag("StateMachine").GetComponentInChildren<GameState>().GetLevel();
 
 // 44 / 8 = 5.5 units per square; the board spans -22 to 22 on x and z.
 xSize = xGridSize / numRows;

@@ -8,7 +8,8 @@ public class ImportFoodData : MonoBehaviour {
 
 	public string[] importFoodData()
 	{
-		// The whole text is split, whatever numRows says; a trailing newline yields an empty last entry.
+		// The whole text is split, whatever numRows says; a trailing newline yields an empty last
+		// entry.
 		string[] newFoods = dataBase.text.Split("\n"[0]);
 
 		return (newFoods);
